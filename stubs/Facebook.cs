@@ -40,7 +40,7 @@ public static class FB {
 			byte[] data = field.Value as byte[];
 			Debug.Log("FB.   " + field.Key + ": " + (data != null ? data.Length + " bytes" : field.Value));
 		}
-		LastPostQuery = query;
+		LastPostQuery = method + " " + query;
 		LastPost = formData.fields;
 		if (callback != null)
 			callback(new FBResult());
