@@ -47,6 +47,8 @@ public class StartTests : GameTest {
 	[Fact]
 	public void FirstStartGrantsCoinsOnceAndCopiesOnlyTheQuestionsAgain() {
 		string folder = Application.persistentDataPath;
+		string[] files = { "libquest.dll", "libgamestate.dll", "libhint.dll" };
+		Assert.All(files, file => Assert.True(File.Exists(Path.Combine(folder, file))));
 		Assert.Equal(MyGameConstants.COIN_FIRST_TIME, MyPlayerPrefsManager.loadCoin());
 		Assert.Equal("URI=file:" + folder + "/libquest.dll", MyGameConstants.DB_CONNECTION_STRING_FILE_QUESTION);
 		Assert.Equal("URI=file:" + folder + "/libgamestate.dll", MyGameConstants.DB_CONNECTION_STRING_FILE_GAMESTATE);
@@ -56,7 +58,7 @@ public class StartTests : GameTest {
 		Assert.True(GameObject.Find("StartScreen").activeSelf);
 
 		MyPlayerPrefsManager.saveCoin(7);
-		foreach (string file in new[] { "libquest.dll", "libgamestate.dll", "libhint.dll" })
+		foreach (string file in files)
 			File.WriteAllText(Path.Combine(folder, file), "played");
 		Scene.Load();
 		Assert.Equal(7, MyPlayerPrefsManager.loadCoin());
