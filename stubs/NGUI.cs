@@ -72,8 +72,10 @@ public static class Localization {
 			string[] rows = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Localization.txt"));
 			int column = System.Array.IndexOf(rows[0].Split(','), value);
 			words.Clear();
-			foreach (string row in rows)
-				words[row.Split(',')[0]] = row.Split(',')[column];
+			foreach (string row in rows) {
+				string[] cells = row.Split(',');
+				words[cells[0]] = cells[column];
+			}
 		}
 	}
 
