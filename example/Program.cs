@@ -2,7 +2,6 @@
 // find by name, with the references that the engine's scene sets) and runs its first frame; Main then
 // plays a session, each job once: a tap is SendMessage("OnClick") on the button, and where no button
 // is there, the call that the screen owning it makes.
-using System;
 using UnityEngine;
 
 public static class Scene {

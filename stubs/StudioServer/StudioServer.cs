@@ -16,8 +16,10 @@ public static class StudioServer {
 			.Select(line => line.Split('|'))
 			.Where(ad => ad[0] == request.Form["platform"] && ad[1] == request.Form["language"])
 			.SelectMany(ad => ad.Skip(2))));
-		app.MapGet("/icons/{name}", (string name) => File.Exists(Path.Combine(folder, "icons", name))
-			? Results.File(Path.Combine(folder, "icons", name), "image/png") : Results.NotFound());
+		app.MapGet("/icons/{name}", (string name) => {
+			string icon = Path.Combine(folder, "icons", name);
+			return File.Exists(icon) ? Results.File(icon, "image/png") : Results.NotFound();
+		});
 		app.Run("http://127.0.0.1:" + args[0]);
 	}
 }
