@@ -28,11 +28,11 @@ public class MyFacebookManager : MonoBehaviour {
 		
 		if(!FB.IsInitialized){
 			Debug.Log("Facebook. if (!FB.IsInitialized)");
-			FacebookInitialize ();
+			FB.Init(FacebookLoginForScreenshot, OnHideUnity, null);
 		}else{
 			if(!FB.IsLoggedIn){
 				Debug.Log("Facebook. if (!FB.IsLoggedIn)");
-				FacebookLogin();
+				FacebookLoginForScreenshot();
 			}else{
 				Debug.Log("Facebook. if (is Initialized and Logged)");
 				StartCoroutine(TakeScreenshot());
@@ -76,7 +76,18 @@ public class MyFacebookManager : MonoBehaviour {
 
 
 	void FacebookFeed(FBResult result) {
-		FacebookFeed ();
+		if (FB.IsLoggedIn)
+			FacebookFeed ();
+	}
+
+	void FacebookLoginForScreenshot(){
+		Debug.Log("Facebook. FacebookLoginForScreenshot()");
+		FB.Login("email", FacebookScreenshot);
+	}
+
+	void FacebookScreenshot(FBResult result) {
+		if (FB.IsLoggedIn)
+			StartCoroutine(TakeScreenshot());
 	}
 	
 	void GiveCoinsForFacebookAppShare(FBResult response){
@@ -108,6 +119,7 @@ public class MyFacebookManager : MonoBehaviour {
 		tex.Apply();
 
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 
 		var wwwForm = new WWWForm();
 

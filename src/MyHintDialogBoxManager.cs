@@ -80,6 +80,9 @@ public class MyHintDialogBoxManager : MonoBehaviour {
 	}
 
 	void OkButtonOnClick(GameObject go){
+		if (clickDisabled) {
+			return;
+		}
 		clickDisabled = true;
 		GameObject.Find("SoundManager").GetComponent<MySoundManager>().PlaySoundClick();
 		GameObject.Find ("GameManager").GetComponent<MyScreensLoader> ().GoBack ();

@@ -68,7 +68,8 @@ public class MyInAppAdButtonManager : MonoBehaviour
 					yield return www;
 					UITexture texture_icon = gameObject.GetComponentInChildren<UITexture>();
 					texture_icon.mainTexture = www.texture;
-					System.IO.File.WriteAllBytes(localFilePath, www.bytes);
+					if (www.error == null)
+						System.IO.File.WriteAllBytes(localFilePath, www.bytes);
 				}
 				
 				yield return null;

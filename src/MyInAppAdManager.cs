@@ -31,8 +31,10 @@ public class MyInAppAdManager : MonoBehaviour
 
 	void OnApplicationPause (bool pause)
 	{
-		if(!pause)
+		if(!pause){
+			StopAllCoroutines();
 			OnEnable();
+		}
 	}
 	
 	private void DestroyInAppAdButtons(){

@@ -17,6 +17,9 @@ namespace UnityEngine {
 
 	public class Object {
 		public string name;
+
+		// a texture holds no native memory here: nothing to free
+		public static void Destroy(Object obj) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -49,6 +52,9 @@ namespace UnityEngine {
 		public void StartCoroutine(IEnumerator routine) {
 			while (routine.MoveNext()) { }
 		}
+
+		// each routine ran to its end when started: none is left to stop
+		public void StopAllCoroutines() { }
 	}
 
 	public class Transform : Component {

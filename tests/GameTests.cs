@@ -89,9 +89,13 @@ public class FacebookTests : GameTest {
 	}
 
 	[Fact]
-	public void ScreenshotShareWhenLoggedInPostsAPngOfTheScreen() {
-		FB.IsInitialized = FB.IsLoggedIn = true;
-		Find<MyFacebookManager>("MyFacebookManager").FacebookAppShareScreenshot();
+	public void ScreenshotShareInitializesLogsInAndPostsAPngOfTheScreen() {
+		MyFacebookManager facebook = Find<MyFacebookManager>("MyFacebookManager");
+		facebook.FacebookAppShareScreenshot();
+		Assert.Equal("POST me/photos", FB.LastPostQuery);
+		Assert.Equal(MyGameConstants.COIN_FIRST_TIME, MyPlayerPrefsManager.loadCoin());
+		FB.LastPost = null;
+		facebook.FacebookAppShareScreenshot();
 		byte[] png = (byte[])FB.LastPost["image"];
 		Assert.Equal("POST me/photos", FB.LastPostQuery);
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png.Take(8));
@@ -157,6 +161,7 @@ public class HintDialogTests : GameTest {
 		Assert.Equal("Show a letter", Find<UILabel>("Title").text);
 		Assert.Equal("For 200 coins?", Find<UILabel>("Message").text);
 		Assert.Contains("PlayOneShot click", Printed(() => GameObject.Find("OkButton").SendMessage("OnClick")));
+		GameObject.Find("OkButton").SendMessage("OnClick");
 		Assert.False(hint.gameObject.activeSelf);
 		Assert.True(GameObject.Find("StartScreen").activeSelf);
 
@@ -210,6 +215,8 @@ public class InAppAdTests : GameTest {
 		Assert.Equal("7001", second.name);
 		Assert.Equal(new[] { "2", "Flag Quiz", "Which country\nflies this flag?" }, labels.Select(label => label.text));
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "flags.png")));
+		second.GetComponent<MyInAppAdButtonManager>().appIcon = "missing.png";
+		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "missing.png")));
 		string printed = Printed(() => second.SendMessage("OnClick"));
 		Assert.Contains("PlayOneShot click", printed);
 		Assert.Contains("OpenURL market://details?id=example.flags", printed);
