@@ -87,7 +87,7 @@ public class MyFacebookManager : MonoBehaviour {
 
 	void FacebookScreenshot(FBResult result) {
 		if (FB.IsLoggedIn)
-			StartCoroutine(TakeScreenshot());
+			FacebookTakeScreenshot ();
 	}
 	
 	void GiveCoinsForFacebookAppShare(FBResult response){
