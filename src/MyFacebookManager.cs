@@ -64,10 +64,10 @@ public class MyFacebookManager : MonoBehaviour {
 			);
 		
 		int currentCoins = MyPlayerPrefsManager.loadCoin ();
-		MyPlayerPrefsManager.saveCoin (currentCoins + 250);
+		MyPlayerPrefsManager.saveCoin (currentCoins + MyGameConstants.COIN_FACEBOOK_APP_SHARE);
 
 		if(TopBarCoinLabel!=null && TopBarCoinLabel.enabled)
-			TopBarCoinLabel.text = (currentCoins + 250).ToString();
+			TopBarCoinLabel.text = (currentCoins + MyGameConstants.COIN_FACEBOOK_APP_SHARE).ToString();
 
 		MyPlayerPrefsManager.saveIfSharedAppUsingFacebook (1);
 		FacebookAppShareButton.isEnabled = false;
