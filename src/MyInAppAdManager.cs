@@ -80,7 +80,7 @@ public class MyInAppAdManager : MonoBehaviour
 		int numOfAds =  receivedData.Length/4;
 		
 		for (int adId=0 ; adId < numOfAds ; ++adId){
-			GameObject AdButton = (GameObject) NGUITools.AddChild(gameGridScrollView, LblAdOrder_Prefab);
+			GameObject AdButton = NGUITools.AddChild(gameGridScrollView, LblAdOrder_Prefab);
 			AdButton.name = (MyGameConstants.PREFIX_IP_APP_AD_ID + adId).ToString();
 			
 			MyInAppAdButtonManager adButtonManager = AdButton.GetComponent<MyInAppAdButtonManager>();
@@ -96,8 +96,8 @@ public class MyInAppAdManager : MonoBehaviour
 		
 		gameGridScrollView.GetComponent<UIGrid>().Reposition();
 		
-		GameObject scRollView= GameObject.Find ("/UI Root/Camera/InAppAdScreen/Scrollview");
-		scRollView.GetComponent<UIScrollBar>().value = 0;
+		GameObject scrollView= GameObject.Find ("/UI Root/Camera/InAppAdScreen/Scrollview");
+		scrollView.GetComponent<UIScrollBar>().value = 0;
 	}
 	
 	void AdButtonOnClick (GameObject ReceivedGO)
